@@ -16,7 +16,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlroRex
 {
-	[XamlFilePath("UI/2KRSA/KEIAdv.xaml")]
 	public partial class KEIAdv : ContentPage
 	{
 		static readonly ILog logger = LogManager.GetLogger(typeof(KEIAdv));

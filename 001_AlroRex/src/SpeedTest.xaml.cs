@@ -100,7 +100,7 @@ namespace AlroRex
             {
                 // The general internet test runs only when the device reports full internet
                 // access; otherwise result[0] stays false and no test runs.
-                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                 {
                     var speedtestDefaultCountry = ConfigurationManager.AppSettings["speedtestDefaultCountry"];
                     var speedtestMinimumDoanload = int.Parse(AppResources.PRE_SPEEDTESTMINDOWNLOAD);

@@ -49,8 +49,8 @@ namespace AlroRex.Code.Report
             var syntaxTree = CSharpSyntaxTree.ParseText(code);
 
             // The generated code inherits ReportTemplate and uses MacReportModel, so the executing
-            // assembly must be referenced; System, netstandard and PCLAppConfig are taken from the
-            // folder of the core library and must exist there or CreateFromFile throws.
+            // assembly must be referenced; System is taken from the folder of the core library,
+            // netstandard and PCLAppConfig from where their loaded assemblies lie.
             var compilation = CSharpCompilation.Create(
                 "CustomRazorTemplateEngine",
                 syntaxTrees: new[] { syntaxTree },
@@ -59,8 +59,8 @@ namespace AlroRex.Code.Report
                     MetadataReference.CreateFromFile (typeof(Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute).Assembly.Location),
                     MetadataReference.CreateFromFile (Assembly.GetExecutingAssembly ().Location),
                     MetadataReference.CreateFromFile (Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "System.dll")),
-                    MetadataReference.CreateFromFile (Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "netstandard.dll")),
-                    MetadataReference.CreateFromFile (Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "PCLAppConfig.dll")),},
+                    MetadataReference.CreateFromFile (Assembly.Load("netstandard").Location),
+                    MetadataReference.CreateFromFile (typeof(PCLAppConfig.ConfigurationManager).Assembly.Location),},
                  options: new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary,
                                                         usings: null,
                                                         optimizationLevel: OptimizationLevel.Debug,

@@ -1,4 +1,3 @@
-using LanlaLin.Logging;
 using log4net;
 using System;
 using System.Net;

@@ -27,8 +27,8 @@ namespace LanlaLin.Code
         public string GetInstallerUrl(string updateUrl, string productName, Version actualVersion)
         {
             // Spaces become underscores after the substitution, so spaces in the product name are
-            // changed too.
-            return updateUrl.Replace("{PRODUCT_NAME}", productName).Replace("{VERSION}", actualVersion.ToString()).Replace(" ", "_");
+            // changed too. A null version (no version online) leaves {VERSION} empty.
+            return updateUrl.Replace("{PRODUCT_NAME}", productName).Replace("{VERSION}", actualVersion?.ToString()).Replace(" ", "_");
         }
         public bool UpdateRequired(Version currentVersionInstalled, Version actualVersionAvailable, string installerUrl)
         {
