@@ -89,7 +89,7 @@ namespace AlroRex
         void RunInstaller()
         {
             logger.Debug($"Executing: {downloadPath}");
-            System.Diagnostics.Process.Start(downloadPath);
+            System.Diagnostics.Process.Start("open", $"\"{downloadPath}\"");
             Environment.Exit(0);
         }
     }

@@ -115,7 +115,7 @@ namespace AlroRex
         private void RunTeamViewerQuickSupport()
         {
             logger.Debug("Executing: " + LocalPathFullFileNameTVQs);
-            Process.Start(LocalPathFullFileNameTVQs);
+            Process.Start("open", $"\"{LocalPathFullFileNameTVQs}\"");
             Environment.Exit(0);
         }
 
