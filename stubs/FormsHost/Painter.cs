@@ -126,7 +126,7 @@ namespace FormsHost
                     bool empty = string.IsNullOrEmpty(entry.Text);
                     using (var font = FontOf(entry.FontSize, entry.FontAttributes))
                     using (var brush = new SolidBrush(empty ? System.Drawing.Color.Gray : ToColor(entry.TextColor, System.Drawing.Color.Black)))
-                    using (var format = new StringFormat { LineAlignment = StringAlignment.Center })
+                    using (var format = new StringFormat { Alignment = Align(entry.HorizontalTextAlignment), LineAlignment = StringAlignment.Center })
                         g.DrawString((empty ? entry.Placeholder : entry.Text) ?? string.Empty, font, brush, RectangleF.Inflate(rect, -4, 0), format);
                     break;
                 case Image image:

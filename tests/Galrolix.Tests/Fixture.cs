@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using LanlaLin.Code;
 using StandIn;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -53,6 +56,24 @@ namespace Galrolix.Tests
         }
 
         public static string CacheFile => Directory.GetFiles(ProgramPath.SystemLogDir, "KCCache_*.xml")[0];
+
+        public static IEnumerable<Element> Descendants(Element element)
+        {
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+            {
+                yield return child;
+                foreach (Element descendant in Descendants(child))
+                    yield return descendant;
+            }
+        }
+
+        /// <summary>
+        /// The footer's two texts: product and version, then the WebAPI.
+        /// </summary>
+        public static Label[] Footer(Page page) =>
+            Descendants(page).OfType<AlroRex.UI._uc.UCSystemVersion>().Single().FindByName<Label>("LbEtClientVersion") is Label client
+                ? new[] { client, Descendants(page).OfType<AlroRex.UI._uc.UCSystemVersion>().Single().FindByName<Label>("LbEtServerVersion") }
+                : null;
 
         /// <summary>
         /// Waits for a background worker's outcome.

@@ -99,7 +99,8 @@ namespace NSpeedTest
 
             return MeasureSpeed(chunks, simultaniousUploads, (client, chunk) =>
             {
-                var content = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("content1", chunk) });
+                // The chunk is letters only, so it needs no form escaping.
+                var content = new StringContent("content1=" + chunk, System.Text.Encoding.ASCII, "application/x-www-form-urlencoded");
                 client.PostAsync(server.Url, content).Result.EnsureSuccessStatusCode();
                 return chunk.Length;
             });
