@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using AlroRex;
 using LanlaLin.Code;
 using StandIn;
 using Xamarin.Forms;
@@ -22,7 +23,7 @@ namespace Galrolix.Tests
         public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
         public static readonly string Downloads = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "galrolix-downloads")).FullName;
         public static readonly string Store = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "galrolix-store")).FullName;
-        public static readonly StandInServer Server;
+        public static StandInServer Server { get; private set; }
 
         static Fixture()
         {
@@ -31,6 +32,28 @@ namespace Galrolix.Tests
             FormsHost.Host.Init();
             Server = new StandInServer { DownloadDir = Downloads, StoreDir = Store }.Start();
         }
+
+        /// <summary>
+        /// Stops the server for the duration of an action, then starts a fresh one.
+        /// </summary>
+        public static void WithServerStopped(Action action)
+        {
+            Server.Dispose();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Server = new StandInServer { DownloadDir = Downloads, StoreDir = Store }.Start();
+            }
+        }
+
+        public static App Start(bool systemChecker) => (App)FormsHost.Host.EnablePlatform(new App(systemChecker));
+
+        public static Page Current(App app) => app.MainPage is NavigationPage navigation ? navigation.CurrentPage : app.MainPage;
+
+        public static void Click(Page page, string button) => ((IButtonController)page.FindByName<Button>(button)).SendClicked();
 
         /// <summary>
         /// Puts the server back to its start options and forgets the cached WebAPI info and the
