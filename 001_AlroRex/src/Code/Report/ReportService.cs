@@ -49,6 +49,7 @@ namespace AlroRex.Code.Report
             var watch = Stopwatch.StartNew();
             var model = new MacReportModel
             {
+                IncludeOfficeAnalysis = Directory.Exists("/Applications/Microsoft Word.app") || Directory.Exists("/Applications/Microsoft Outlook.app"),
                 RunAsAdministrator = Environment.UserName == "root",
                 SystemInfo = GetSystemInfo(),
                 VolumeInfo = GetVolumeInfo(),
