@@ -93,10 +93,11 @@ namespace Galrolix.Tests
         /// <summary>
         /// The footer's two texts: product and version, then the WebAPI.
         /// </summary>
-        public static Label[] Footer(Page page) =>
-            Descendants(page).OfType<AlroRex.UI._uc.UCSystemVersion>().Single().FindByName<Label>("LbEtClientVersion") is Label client
-                ? new[] { client, Descendants(page).OfType<AlroRex.UI._uc.UCSystemVersion>().Single().FindByName<Label>("LbEtServerVersion") }
-                : null;
+        public static Label[] Footer(Page page)
+        {
+            var footer = Descendants(page).OfType<AlroRex.UI._uc.UCSystemVersion>().Single();
+            return new[] { footer.FindByName<Label>("LbEtClientVersion"), footer.FindByName<Label>("LbEtServerVersion") };
+        }
 
         /// <summary>
         /// Waits for a background worker's outcome.
