@@ -16,15 +16,15 @@ namespace GalrolixExperienceIndex.Code
         public static WebRequest CreateWebRequest(string url, string method)
         {
             WebRequest request = WebRequest.Create(url);
+            request.Method = method;
 
             try
             {
                 request.Proxy = WebRequest.DefaultWebProxy;
                 request.Proxy.Credentials = CredentialCache.DefaultCredentials;
-                // The proxy host is looked up only as a side check; an exception here skips the
-                // Method assignment, and the request then uses its default method.
+                // The proxy host is looked up only as a side check; the method is set before it,
+                // so an exception here leaves the request with the requested method.
                 string hostname = request.Proxy.GetProxy(new Uri(url)).DnsSafeHost.ToString();
-                request.Method = method;
             }
             catch (Exception ex)
             {

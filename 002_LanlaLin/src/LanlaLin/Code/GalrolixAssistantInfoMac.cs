@@ -8,7 +8,7 @@ namespace LanlaLin.Code
 {
     /// <summary>
     /// Mac collector; each step writes a report file in the current directory and then adds it to
-    /// the zip.
+    /// the zip, except the token step, whose entry is made in memory.
     /// </summary>
     public class GalrolixAssistantInfoMac : GalrolixAssistantInfo
     {
@@ -26,7 +26,7 @@ namespace LanlaLin.Code
             // One failure stops every later step, but what is already in the zip stays there.
             try
             {
-                string specialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData); // "/Users/<myuser>/.config"
+                string specialFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library"); // "/Users/<myuser>/Library"
                 string appSupportFolder = Path.Combine(specialFolder, "Application Support");
 
                 // Scans, saved forms and syncs:
@@ -113,11 +113,9 @@ namespace LanlaLin.Code
             // Galrolix Assistant token:
             string assistantToken = RunCommand("/usr/bin/security", "find-generic-password -w -a " + QuoteArgument(Environment.UserName) + " -s " + QuoteArgument(entryName));
 
-            // The token text read from the keychain is written in plain text to a file and then
-            // into the zip.
-            File.WriteAllText(reportFileName, assistantToken);
-
-            zipFile.AddFile(reportFileName);
+            // Only whether the keychain holds a token goes into the zip, from memory: the secret
+            // itself is neither written to disk nor shipped.
+            zipFile.AddEntry(reportFileName, string.IsNullOrWhiteSpace(assistantToken) ? "Token not found." : "Token found.");
         }
 
         /// <summary>

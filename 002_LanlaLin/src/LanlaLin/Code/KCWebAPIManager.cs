@@ -587,8 +587,9 @@ namespace LanlaLin.Code
             }
             catch (Exception ex)
             {
-                // GetResponse throws on 404 before webResponse is set, so this check sees null and
-                // the Error branch runs.
+                // GetResponse throws on 404 before webResponse is set, so the response is taken
+                // from the exception; the finally closes it.
+                webResponse = (ex as WebException)?.Response as HttpWebResponse;
                 if (webResponse != null && webResponse.StatusCode == HttpStatusCode.NotFound)
                 {
                     logger.Warn(ex);

@@ -157,9 +157,9 @@ namespace LanlaLin.Code
 
                         var directoryInfoOffCatLog = new DirectoryInfo(config.OffCatLogDir);
 
-                        // An empty OffCat log folder is removed. Directory.Delete without
-                        // recursion throws if the folder is not empty.
-                        if (!directoryInfoOffCatLog.GetFiles().Any())
+                        // An empty OffCat log folder is removed; a missing one or one that holds
+                        // subfolders is left as it is.
+                        if (directoryInfoOffCatLog.Exists && !directoryInfoOffCatLog.EnumerateFileSystemInfos().Any())
                             Directory.Delete(config.OffCatLogDir);
 
                         zip.AddDirectory(config.LogDir, "\\");

@@ -129,14 +129,14 @@ namespace LanlaLin.Code
 
         public static string WinSatPathFile()
         {
-            // TEMP is tried first and TMPDIR is the fallback. If both are unset, Path.Combine gets
-            // null and throws outside the try.
+            // TEMP is tried first and TMPDIR is the fallback. If both are unset, the system's
+            // temporary folder is used.
             string tempPath = Environment.GetEnvironmentVariable("TEMP");
             if (string.IsNullOrWhiteSpace(tempPath))
             {
                 tempPath = Environment.GetEnvironmentVariable("TMPDIR");
             }
-            string winSatDir = Path.Combine(tempPath, "WinSatFile");
+            string winSatDir = Path.Combine(string.IsNullOrWhiteSpace(tempPath) ? Path.GetTempPath() : tempPath, "WinSatFile");
 
             try
             {
@@ -155,7 +155,7 @@ namespace LanlaLin.Code
         #region public methods...
 
         /// <summary>
-        /// Can return null or whitespace when neither variable is set.
+        /// Falls back to the system's temporary folder when neither variable is set.
         /// </summary>
         public static string GetTempPath()
         {
@@ -164,7 +164,7 @@ namespace LanlaLin.Code
             {
                 tempPath = Environment.GetEnvironmentVariable("TMPDIR");
             }
-            return tempPath;
+            return string.IsNullOrWhiteSpace(tempPath) ? Path.GetTempPath() : tempPath;
         }
         #endregion
     }
