@@ -97,14 +97,14 @@ namespace AlroRex
 
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On cancellation, the exception grid is shown and the spinner stays visible beneath
-            // the result area.
-            if (e.Cancelled)
+            // On cancellation or when a check threw, the exception grid is shown and the spinner
+            // stays visible beneath the result area. Result is only read after a clean run.
+            if (e.Cancelled || e.Error != null)
             {
                 Grid4Exception.IsVisible = true;
             }
 
-            if (!e.Cancelled && e.Result != null)
+            if (!e.Cancelled && e.Error == null && e.Result != null)
             {
                 var sponse = e.Result as object[];
                 if (sponse != null)

@@ -1,5 +1,6 @@
 using AlroRex.Code.Report;
 using AlroRex.Resources;
+using AlroRex.Resources.Localizations;
 using LanlaLin.Code;
 using log4net;
 using log4net.Appender;
@@ -145,8 +146,7 @@ namespace AlroRex
 				bool? isTokenValid = KCWebAPIManager.IsValidToken(token, urlGetKey, urlValidToken, machineName, hardwareId);
 
 				// A null result means the validation outcome is unknown. In that case no Result is
-				// set, so RunUploadWorkerCompleted changes nothing and the uploading indicator
-				// stays visible.
+				// set, and RunUploadWorkerCompleted shows that the logs could not be collected.
 				if (isTokenValid != null && isTokenValid == true)
 				{
 					logger.Info("Token is Valid");
@@ -176,12 +176,13 @@ namespace AlroRex
 		void RunUploadWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// Result is only a bool[] when validation returned a definite answer. Exceptions and
-			// null validations fall through here with no change to the UI.
+			// null validations show that the logs could not be collected.
 			if (e.Result is bool[] bResults)
 			{
 				if (!bResults[0])
 				{
 					logger.Info("Inserted Token is not Valid");
+					InvalidTokenLabel.Text = Localizations.InvalidToken;
 					InvalidTokenLabel.IsVisible = true;
 					// Shows the button again so the user can retry with another code. Restoring it
 					// here undoes the hiding done in CollectButton_Clicked.
@@ -190,9 +191,9 @@ namespace AlroRex
 				}
 				else if (!bResults[1])
 				{
-					// The token was valid but sending failed. The indicator stays on and the
-					// button stays hidden, so there is no retry from this page.
+					// The token was valid but sending failed.
 					logger.Error("Unable to Collect Archive");
+					ShowUnableToCollect();
 				}
 				else if (bResults[0] && bResults[1])
 				{
@@ -201,6 +202,21 @@ namespace AlroRex
 					UploadLayout.IsVisible = true;
 				}
 			}
+			else
+			{
+				ShowUnableToCollect();
+			}
+		}
+
+		/// <summary>
+		/// Shows in red that the logs could not be collected and offers Collect again.
+		/// </summary>
+		void ShowUnableToCollect()
+		{
+			InvalidTokenLabel.Text = Localizations.UnableToCollectGalrolixLogs;
+			InvalidTokenLabel.IsVisible = true;
+			CollectButton.IsVisible = true;
+			UploadingIndicator.IsVisible = false;
 		}
 
 		void CloseApp(object sender, EventArgs e)

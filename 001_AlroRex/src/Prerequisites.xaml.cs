@@ -32,6 +32,12 @@ namespace AlroRex
         {
             base.OnAppearing();
 
+            // The rows are added once; a page that appears again keeps them.
+            if (MainGrid.RowDefinitions.Count > 1)
+            {
+                return;
+            }
+
             int r = 0;
             foreach (GalrolixRequisiteBase galrolixRequisite in galrolixPrerequisites)
             {

@@ -152,14 +152,14 @@ namespace AlroRex
                     result[1] = true;
                 }
 
-                // Progress 100 is reported only on success, so after an exception the spinner
-                // stays visible and the check button stays hidden.
                 worker.ReportProgress(100);
             }
             catch (Exception ex)
             {
                 logger.Error("Speed test error", ex);
                 e.Cancel = true;
+                // The spinner is hidden and the check button restored after a failure too.
+                worker.ReportProgress(100);
             }
             // The array is assigned even after an exception, but with e.Cancel set
             // RunWorkerCompleted skips the UI refresh, so a failed run leaves the earlier figures
@@ -184,6 +184,8 @@ namespace AlroRex
         /// </summary>
         private void SetUIResultSpeedTest()
         {
+            // Shown again below only by a result that carries a cache date.
+            TextBlockTitle2.IsVisible = false;
             var infoInternet = KcSpeedTestManager.CurrentInfoResultSpeedTestInternet;
             if (infoInternet != null)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AlroRex;
 using AlroRex.Code.GalrolixRequisite;
 using AlroRex.Code.GalrolixRequisite.macOS;
@@ -37,7 +38,8 @@ namespace Galrolix.Tests
             ConfigurationCacheManager.SetCacheInfoResultSpeedTestInternet(new InfoResultSpeedTestInternet { DownloadSpeed = 1, UploadSpeed = 1 }, "true");
             App app = Fixture.Start(true);
             Page monitor = Fixture.Current(app);
-            Fixture.WaitUntil(() => monitor.FindByName<Grid>("Grid4Result").IsVisible);
+            // The speed row's image is the last thing the completed check sets.
+            Fixture.WaitUntil(() => monitor.FindByName<Image>("ImageInternetSpeedCheckResult").Source != null);
             // This machine is no macOS 10.14, and the cached speeds are under the minimums.
             Assert.Equal(Color.Red, monitor.FindByName<Label>("LabelPrerequisites").TextColor);
             Assert.Equal(Color.Red, monitor.FindByName<Label>("LabelInternetSpeed").TextColor);
@@ -61,6 +63,14 @@ namespace Galrolix.Tests
             Fixture.Click(monitor, "CheckAgainButton");
             Assert.True(monitor.FindByName<Grid>("Grid4Spinner").IsVisible);
             Fixture.WaitUntil(() => monitor.FindByName<Grid>("Grid4Result").IsVisible);
+        }
+
+        [Fact]
+        public void CheckThatFailsShowsTheInterruption()
+        {
+            Command("sysctl", "");
+            Page monitor = Fixture.Current(Fixture.Start(true));
+            Fixture.WaitUntil(() => monitor.FindByName<Grid>("Grid4Exception").IsVisible);
         }
 
         void Bundle(string app, string version)
@@ -148,6 +158,10 @@ namespace Galrolix.Tests
             Assert.False(Checked(new GalrolixSuggestionSystemUptime()).IsRespected());
             Command("last", "reboot    ~                         " + DateTime.Now.AddDays(-7).ToString("ddd MMM dd HH:mm", new System.Globalization.CultureInfo("en-US")));
             Assert.True(Checked(new GalrolixSuggestionSystemUptime()).IsRespected());
+            // macOS pads a day under 10 with a space.
+            DateTime first = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            Command("last", "reboot    ~                         " + first.ToString("ddd MMM  d HH:mm", new System.Globalization.CultureInfo("en-US")));
+            Assert.Equal(first, typeof(GalrolixSuggestionSystemUptime).GetField("lastReboot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Checked(new GalrolixSuggestionSystemUptime())));
 
             Command("dotnet", "Microsoft.AspNetCore.App 5.0.1 [/usr/share/dotnet]\nMicrosoft.NETCore.App 2.1.30 [/usr/share/dotnet]");
             Assert.False(Checked(new GalrolixPrerequisiteDotNetCore()).IsRespected());

@@ -66,10 +66,10 @@ namespace AlroRex.Code.Report
                                                         optimizationLevel: OptimizationLevel.Debug,
                                                         allowUnsafe: false));
 
-            var path = Path.Combine(directory, "CustomRazorTemplateEngine.dll");
-            // Emit writes to a fixed path, so a second run in the same process fails to overwrite
-            // the file while the earlier copy is still loaded.
-            var result1 = compilation.Emit(path);
+            // Emitted to memory and loaded from there, so a second run in the same process has no
+            // file of an earlier loaded copy to overwrite.
+            var peStream = new MemoryStream();
+            var result1 = compilation.Emit(peStream);
 
             if (!result1.Success)
             {
@@ -79,7 +79,7 @@ namespace AlroRex.Code.Report
             }
             else
             {
-                var assembly1 = Assembly.LoadFile(path);
+                var assembly1 = Assembly.Load(peStream.ToArray());
                 var type = assembly1.GetType("ReportTemplates.Template");
 
                 // The cast succeeds only when the template declares ReportTemplate as its base
@@ -193,7 +193,7 @@ namespace AlroRex.Code.Report
         public readonly string URLKLEOSSERVICES = Resources.AppResources.URLGalrolixServices.Replace("|", "<br />");
         public readonly string DOTNETRELEASEKLEOS = Resources.AppResources.DOTNETRELEASEKLEOS;
         public readonly string DOTNETVERSIONKLEOS = Resources.AppResources.DOTNETVERSIONKLEOS;
-        public readonly string VISUALCPPKLEOS = Resources.AppResources.DOTNETVERSIONKLEOS;
+        public readonly string VISUALCPPKLEOS = Resources.AppResources.VCPP2015VERSION;
         public readonly string IEVERSIONKLEOS = Resources.AppResources.PRE_IEVERSION;
         public readonly string PRE_KLEOSMINDOWNLOAD = Resources.AppResources.PRE_KLEOSMINDOWNLOAD;
         public readonly string PRE_KLEOSMINUPLOAD = Resources.AppResources.PRE_KLEOSMINUPLOAD;

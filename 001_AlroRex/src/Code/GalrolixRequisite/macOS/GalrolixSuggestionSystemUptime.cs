@@ -49,12 +49,16 @@ namespace AlroRex.Code.GalrolixRequisite.macOS {
                 // The last 13 characters hold month, day and time, and Trim drops the padding in
                 // front of the month.
                 string lastBootDateString = firstLine.Substring(firstLine.Length - 13).Trim();
-                // last prints no year, so the current year is added in front to match "yyyy MMM dd
-                // HH:mm".
+                // last prints no year, so the current year is added in front to match "yyyy MMM d
+                // HH:mm"; a day under 10 is padded with a space, which AllowInnerWhite accepts.
                 lastBootDateString = $"{DateTime.Now.Year} {lastBootDateString}";
                 // en-US keeps English month abbreviations parsable under any system culture. On
                 // failure lastReboot becomes DateTime.MinValue, so the check fails.
-                DateTime.TryParseExact(lastBootDateString, "yyyy MMM dd HH:mm", new CultureInfo("en-US"), DateTimeStyles.AssumeLocal, out this.lastReboot);
+                DateTime.TryParseExact(lastBootDateString, "yyyy MMM d HH:mm", new CultureInfo("en-US"), DateTimeStyles.AssumeLocal | DateTimeStyles.AllowInnerWhite, out this.lastReboot);
+                // A date after now is from last year, e.g. a reboot in December read in January.
+                if (this.lastReboot > DateTime.Now) {
+                    this.lastReboot = this.lastReboot.AddYears(-1);
+                }
             }
         }
 
