@@ -27,11 +27,16 @@ namespace Galrolix.Tests
             Fixture.Start(false);
             ConfigurationCacheManager.SetCacheFullPathTempTV("/tmp/tv", "true");
             File.Delete("AssistantToken.txt");
-            string assistant = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library", "Application Support", "Solritia Dalnovik", "Galrolix Assistant");
-            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(assistant, "Logs")).FullName, "assistant.log"), "log");
+            string library = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library");
+            bool libraryExisted = Directory.Exists(library);
+            string assistantLog = Path.Combine(Directory.CreateDirectory(Path.Combine(library, "Application Support", "Solritia Dalnovik", "Galrolix Assistant", "Logs")).FullName, "galrolix-test.log");
+            File.WriteAllText(assistantLog, "log");
             var page = new KEIAdv();
             Fixture.WaitUntil(() => page.FindByName<Grid>("FormSendDataGrid").IsVisible, 120);
-            Directory.Delete(assistant, true);
+            if (libraryExisted)
+                File.Delete(assistantLog);
+            else
+                Directory.Delete(library, true);
 
             string archive = Directory.GetFiles(ProgramPath.ArchiveDir, "ErrorLogs_*.ZIP").Single();
             using (var zip = ZipFile.Read(archive))
@@ -41,7 +46,7 @@ namespace Galrolix.Tests
                 Assert.Contains("Galrolix Remote Support Agent.log", entries);
                 Assert.Contains("AssistantProcesses.txt", entries);
                 Assert.Contains(entries, e => e.StartsWith("System/KCCache_v"));
-                Assert.Contains("GalrolixAssistantAppData/Logs/assistant.log", entries);
+                Assert.Contains("GalrolixAssistantAppData/Logs/galrolix-test.log", entries);
                 Assert.Contains("AssistantToken.txt", entries);
                 Assert.False(File.Exists("AssistantToken.txt"));
                 using (var report = new StreamReader(zip["KEIReport.html"].OpenReader()))
