@@ -104,7 +104,7 @@ namespace Galrolix.Tests
         public void ArchiveIsMadeWithoutTempVariablesAndWithAnOffCatFolderMissingOrHoldingFolders()
         {
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "galrolix-archive-" + Guid.NewGuid().ToString("N"))).FullName;
-            string tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
+            string tmpdir = Environment.GetEnvironmentVariable("TMPDIR"), temp = Environment.GetEnvironmentVariable("TEMP");
             Environment.SetEnvironmentVariable("TMPDIR", null);
             Environment.SetEnvironmentVariable("TEMP", null);
             try
@@ -123,6 +123,7 @@ namespace Galrolix.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("TMPDIR", tmpdir);
+                Environment.SetEnvironmentVariable("TEMP", temp);
                 Directory.Delete(folder, true);
             }
         }
