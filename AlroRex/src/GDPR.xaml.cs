@@ -13,7 +13,7 @@ namespace AlroRex
       InitializeComponent();
       // Embedded resources load from the assembly holding this type, so brand.png must be embedded
       // there under this exact manifest name.
-      System.Reflection.Assembly assembly = (typeof(GalrolixBrowserPerformanceMonitor).Assembly);
+      System.Reflection.Assembly assembly = typeof(GalrolixBrowserPerformanceMonitor).Assembly;
       String MyImagePath = "AlroRex.Resources.Images.brand.png";
       BrandImage.Source = ImageSource.FromResource(MyImagePath, assembly);
     }

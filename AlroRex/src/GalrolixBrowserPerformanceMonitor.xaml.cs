@@ -49,7 +49,7 @@ namespace AlroRex
         {
             // Index 0 holds the prerequisites verdict and index 1 the suggestions verdict.
             // RunWorkerCompleted reads index 0 only.
-            var points = new object[2];
+            var verdicts = new object[2];
 
             Worker.ReportProgress(0);
             // The lists are replaced on each run rather than cleared. A detail page that is
@@ -67,7 +67,7 @@ namespace AlroRex
             // GetSystemInfo must run on every item before IsRespected is evaluated. On an empty
             // list, TrueForAll would return true.
             prerequisiteItems.ForEach(x => x.GetSystemInfo());
-            points[0] = prerequisiteItems.TrueForAll(x => x.IsRespected());
+            verdicts[0] = prerequisiteItems.TrueForAll(x => x.IsRespected());
 
             Worker.ReportProgress(1);
             suggestItems = new List<GalrolixRequisiteBase>
@@ -80,9 +80,9 @@ namespace AlroRex
                 new GalrolixSuggestionSystemUptime()
             };
             suggestItems.ForEach(x => x.GetSystemInfo());
-            points[1] = suggestItems.TrueForAll(x => x.IsRespected());
+            verdicts[1] = suggestItems.TrueForAll(x => x.IsRespected());
 
-            e.Result = points;
+            e.Result = verdicts;
         }
 
         private void ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -106,15 +106,15 @@ namespace AlroRex
 
             if (!e.Cancelled && e.Error == null && e.Result != null)
             {
-                var sponse = e.Result as object[];
-                if (sponse != null)
+                var verdicts = e.Result as object[];
+                if (verdicts != null)
                 {
                     Grid4Spinner.IsVisible = false;
                     Grid4Result.IsVisible = true;
 
-                    bool isReachable = Convert.ToBoolean(sponse[0]);
+                    bool prerequisitesRespected = Convert.ToBoolean(verdicts[0]);
                     var imageResourceId = OK_IMAGE_RESOURCE_ID;
-                    if (!isReachable)
+                    if (!prerequisitesRespected)
                     {
                         LabelPrerequisites.TextColor = Color.Red;
                         imageResourceId = KO_IMAGE_RESOURCE_ID;
@@ -127,11 +127,11 @@ namespace AlroRex
 
                     bool? isConnectingOk = GetInfoResultCacheSpeedTest();
                     // A null result leaves the image and the label colour untouched.
-                    if (isConnectingOk != null && (bool)isConnectingOk)
+                    if (isConnectingOk == true)
                     {
                         ImageInternetSpeedCheckResult.Source = ImageSource.FromResource(OK_IMAGE_RESOURCE_ID, assembly);
                     }
-                    else if (isConnectingOk != null && !((bool)isConnectingOk))
+                    else if (isConnectingOk == false)
                     {
                         LabelInternetSpeed.TextColor = Color.Red;
                         ImageInternetSpeedCheckResult.Source = ImageSource.FromResource(KO_IMAGE_RESOURCE_ID, assembly);
@@ -171,33 +171,33 @@ namespace AlroRex
 
         private bool? GetInfoResultCacheSpeedTest()
         {
-            bool? sponse = null;
+            bool? result = null;
 
-            string pointSpeedTestForceNoEncrypt = ConfigurationManager.AppSettings["FORDEV_NOENCRYPT"];
+            string forDevNoEncrypt = ConfigurationManager.AppSettings["FORDEV_NOENCRYPT"];
             // If the resource does not parse, the obsolescence window stays 0.
-            int.TryParse(AlroRex.Resources.AppResources.NUMBERMINUTESCACHESPEEDTEST, out int pointSpeedTestObsolete);
+            int.TryParse(AlroRex.Resources.AppResources.NUMBERMINUTESCACHESPEEDTEST, out int numberMinutesCacheSpeedTest);
             InfoResultSpeedTestInternet resultTestInternet = new InfoResultSpeedTestInternet();
-            bool isInfoSpeedTestInternetValid = KcSpeedTestManager.CacheNotObsoleteInfoSpeedTest(resultTestInternet, pointSpeedTestObsolete, pointSpeedTestForceNoEncrypt);
+            bool isInfoSpeedTestInternetValid = KcSpeedTestManager.CacheNotObsoleteInfoSpeedTest(resultTestInternet, numberMinutesCacheSpeedTest, forDevNoEncrypt);
             if (isInfoSpeedTestInternetValid)
             {
                 // The minimum thresholds are applied only after the cache has filled the result,
                 // so the speed checks compare against them.
                 resultTestInternet.MIN_DOWNLOAD = int.Parse(AlroRex.Resources.AppResources.PRE_SPEEDTESTMINDOWNLOAD);
                 resultTestInternet.MIN_UPLOAD = int.Parse(AlroRex.Resources.AppResources.PRE_SPEEDTESTMINUPLOAD);
-                sponse = resultTestInternet.IsSpeedDownloadOk && resultTestInternet.IsSpeedUploadOk;
+                result = resultTestInternet.IsSpeedDownloadOk && resultTestInternet.IsSpeedUploadOk;
             }
             // Only the cached results that are not obsolete count. When both are valid, the Galrolix
             // result overrides the Internet one. When neither is valid, null is returned and the
             // speed row shows no mark.
             InfoResultSpeedTest resultTestGalrolix = new InfoResultSpeedTest("");
-            bool isInfoSpeedTestGalrolixValid = KcGalrolixSpeedTestManager.CacheNotObsoleteInfoSpeedTestGalrolix(resultTestGalrolix, pointSpeedTestObsolete, pointSpeedTestForceNoEncrypt);
+            bool isInfoSpeedTestGalrolixValid = KcGalrolixSpeedTestManager.CacheNotObsoleteInfoSpeedTestGalrolix(resultTestGalrolix, numberMinutesCacheSpeedTest, forDevNoEncrypt);
             if (isInfoSpeedTestGalrolixValid)
             {
                 resultTestGalrolix.MIN_DOWNLOAD = int.Parse(AlroRex.Resources.AppResources.PRE_KLEOSMINDOWNLOAD);
                 resultTestGalrolix.MIN_UPLOAD = int.Parse(AlroRex.Resources.AppResources.PRE_KLEOSMINUPLOAD);
-                sponse = resultTestGalrolix.IsSpeedDownloadOk && resultTestGalrolix.IsSpeedUploadOk;
+                result = resultTestGalrolix.IsSpeedDownloadOk && resultTestGalrolix.IsSpeedUploadOk;
             }
-            return sponse;
+            return result;
         }
     }
 }

@@ -147,7 +147,7 @@ namespace AlroRex
 
 				// A null result means the validation outcome is unknown. In that case no Result is
 				// set, and RunUploadWorkerCompleted shows that the logs could not be collected.
-				if (isTokenValid != null && isTokenValid == true)
+				if (isTokenValid == true)
 				{
 					logger.Info("Token is Valid");
 
@@ -228,7 +228,7 @@ namespace AlroRex
 		{
 			// Collect becomes usable only at exactly five characters. This matches MaxLength="5"
 			// on the entry in the XAML.
-			this.CollectButton.IsEnabled = (e.NewTextValue.Length == 5) ? true : false;
+			this.CollectButton.IsEnabled = e.NewTextValue.Length == 5;
 		}
 
 		void CollectButton_Clicked(object sender, EventArgs e)

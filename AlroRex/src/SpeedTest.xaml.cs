@@ -23,9 +23,9 @@ namespace AlroRex
             InitializeComponent();
             NavigationPage.SetHasBackButton(this, false);
 
-            var assemblyPre = typeof(Prerequisites).Assembly;
-            var logoTYPath = "AlroRex.Resources.Images.brand.png";
-            BrandImage.Source = ImageSource.FromResource(logoTYPath, assemblyPre);
+            var assembly = typeof(Prerequisites).Assembly;
+            var brandResourceId = "AlroRex.Resources.Images.brand.png";
+            BrandImage.Source = ImageSource.FromResource(brandResourceId, assembly);
 
             worker = new BackgroundWorker
             {
@@ -91,7 +91,7 @@ namespace AlroRex
             // The cache time and all thresholds come from resource strings; a value that is not an
             // integer makes int.Parse throw before the worker reports any progress.
             int numberMinutesCacheSpeedTest = int.Parse(AppResources.NUMBERMINUTESCACHESPEEDTEST);
-            var FOR_DEV_NO_ENCRYPT_FOR_DEV_NO_ENCRYPT = ConfigurationManager.AppSettings["FORDEV_NOENCRYPT"];
+            var forDevNoEncrypt = ConfigurationManager.AppSettings["FORDEV_NOENCRYPT"];
 
             // Progress 0 hides the check button and shows the spinner with step 1; 50 moves the
             // spinner to step 2; any other value, here 100, restores the button.
@@ -103,14 +103,14 @@ namespace AlroRex
                 if (Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                 {
                     var speedtestDefaultCountry = ConfigurationManager.AppSettings["speedtestDefaultCountry"];
-                    var speedtestMinimumDoanload = int.Parse(AppResources.PRE_SPEEDTESTMINDOWNLOAD);
+                    var speedtestMinimumDownload = int.Parse(AppResources.PRE_SPEEDTESTMINDOWNLOAD);
                     var speedtestMinimumUpload = int.Parse(AppResources.PRE_SPEEDTESTMINUPLOAD);
                     var speedtestConfigUrl = ConfigurationManager.AppSettings["speedtestConfigUrl"];
                     var speedtestServerUrl = ConfigurationManager.AppSettings["speedtestServerUrl"];
                     // The manager may return cached figures younger than
                     // numberMinutesCacheSpeedTest minutes instead of measuring again; their
                     // timestamp appears in DateTimeCached.
-                    result[0] = KcSpeedTestManager.IsMinimumSpeedTest(speedtestDefaultCountry, speedtestMinimumDoanload, speedtestMinimumUpload, speedtestConfigUrl, speedtestServerUrl, numberMinutesCacheSpeedTest, FOR_DEV_NO_ENCRYPT_FOR_DEV_NO_ENCRYPT);
+                    result[0] = KcSpeedTestManager.IsMinimumSpeedTest(speedtestDefaultCountry, speedtestMinimumDownload, speedtestMinimumUpload, speedtestConfigUrl, speedtestServerUrl, numberMinutesCacheSpeedTest, forDevNoEncrypt);
                 }
 
                 worker.ReportProgress(50);
@@ -138,13 +138,13 @@ namespace AlroRex
                         int speedDownloadFileSpeedTestGalrolixInMB = int.Parse(AppResources.PRE_KLEOSSPEEDDOWNLOAD_SIZE);
                         int speedUploadFileSpeedTestGalrolixInMB = int.Parse(AppResources.PRE_KLEOSSPEEDUPLOAD_SIZE);
                         int speedTestGalrolixTimeOutSecond = int.Parse(AppResources.PRE_SPEEDTEST_TIMEOUT);
-                        int speedtestMinimumDoanload = int.Parse(AppResources.PRE_KLEOSMINDOWNLOAD);
-                        int speedtestMinimumUpload = int.Parse(AppResources.PRE_KLEOSMINUPLOAD);
+                        int galrolixMinimumDownload = int.Parse(AppResources.PRE_KLEOSMINDOWNLOAD);
+                        int galrolixMinimumUpload = int.Parse(AppResources.PRE_KLEOSMINUPLOAD);
                         string machineName = System.Environment.MachineName;
                         // A fresh request id is created for every run so that each service test
                         // can be told apart.
                         string idRequest = Guid.NewGuid().ToString();
-                        result[1] = KcGalrolixSpeedTestManager.IsMinimumSpeedTest(urlWebAPIGetKeyWebAPI, urlSpeedTestGalrolixServiceDownload, urlSpeedTestGalrolixServiceUpload, speedDownloadFileSpeedTestGalrolixInMB, speedUploadFileSpeedTestGalrolixInMB, speedTestGalrolixTimeOutSecond, speedtestMinimumDoanload, speedtestMinimumUpload, numberMinutesCacheSpeedTest, machineName, idRequest, FOR_DEV_NO_ENCRYPT_FOR_DEV_NO_ENCRYPT);
+                        result[1] = KcGalrolixSpeedTestManager.IsMinimumSpeedTest(urlWebAPIGetKeyWebAPI, urlSpeedTestGalrolixServiceDownload, urlSpeedTestGalrolixServiceUpload, speedDownloadFileSpeedTestGalrolixInMB, speedUploadFileSpeedTestGalrolixInMB, speedTestGalrolixTimeOutSecond, galrolixMinimumDownload, galrolixMinimumUpload, numberMinutesCacheSpeedTest, machineName, idRequest, forDevNoEncrypt);
                     }
                 }
                 else

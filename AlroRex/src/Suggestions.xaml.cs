@@ -18,9 +18,9 @@ namespace AlroRex
 
             // The brand image is an embedded resource looked up in the assembly that holds
             // Prerequisites.
-            var assemblyImgProgress = typeof(Prerequisites).Assembly;
-            var resourceIdProgress = "AlroRex.Resources.Images.brand.png";
-            BrandImage.Source = ImageSource.FromResource(resourceIdProgress, assemblyImgProgress);
+            var assembly = typeof(Prerequisites).Assembly;
+            var resourceId = "AlroRex.Resources.Images.brand.png";
+            BrandImage.Source = ImageSource.FromResource(resourceId, assembly);
             ShowSuggestions(suggestItems);
         }
 
@@ -53,8 +53,8 @@ namespace AlroRex
 
         async void BackButton_Clicked(object sender, EventArgs e)
         {
-            // Pops without animation; the back button is hidden on line 21, so this is the page's
-            // only way back.
+            // Pops without animation; the back arrow is hidden in the constructor, so this is the
+            // page's only way back.
             await Navigation.PopAsync(false);
         }
 

@@ -32,13 +32,13 @@ namespace AlroRex.Code.Report
 
         public string OutlookVersion { get; set; }
 
-        public Dictionary<string, string> I8nOptions { get; set; }
+        public Dictionary<string, string> I18nOptions { get; set; }
 
         public Dictionary<string, string> Processes { get; set; }
 
         public Dictionary<string, string> EnvironmentVariables { get; set; }
 
-        public NetworkInterface[] NetforkInterfaces { get; set; }
+        public NetworkInterface[] NetworkInterfaces { get; set; }
 
         public List<InstalledProgramInfoModel> InstalledPrograms { get; set; }
 
@@ -96,12 +96,12 @@ namespace AlroRex.Code.Report
 
         public string FillUrlPlaceHolders(string value)
         {
-            string strREstUrlRoot = ConfigurationManager.AppSettings["URLROOT"];
+            string strUrlRoot = ConfigurationManager.AppSettings["URLROOT"];
             string strWebApiApplicationName = ConfigurationManager.AppSettings["WEBAPI_APPLICATIONNAME"];
             // The placeholders are replaced with config values; if a key is missing, Replace
             // throws because it gets null.
             return value
-                    .Replace("{URLROOT}", strREstUrlRoot)
+                    .Replace("{URLROOT}", strUrlRoot)
                     .Replace("{WEBAPI_APPLICATIONNAME}", strWebApiApplicationName);
         }
 

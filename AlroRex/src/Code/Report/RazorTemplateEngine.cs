@@ -69,25 +69,25 @@ namespace AlroRex.Code.Report
             // Emitted to memory and loaded from there, so a second run in the same process has no
             // file of an earlier loaded copy to overwrite.
             var peStream = new MemoryStream();
-            var result1 = compilation.Emit(peStream);
+            var emitResult = compilation.Emit(peStream);
 
-            if (!result1.Success)
+            if (!emitResult.Success)
             {
                 // On failure nothing is written to the report and no exception is raised; only the
                 // diagnostics reach the console.
-                Console.WriteLine(string.Join(Environment.NewLine, result1.Diagnostics));
+                Console.WriteLine(string.Join(Environment.NewLine, emitResult.Diagnostics));
             }
             else
             {
-                var assembly1 = Assembly.Load(peStream.ToArray());
-                var type = assembly1.GetType("ReportTemplates.Template");
+                var templateAssembly = Assembly.Load(peStream.ToArray());
+                var type = templateAssembly.GetType("ReportTemplates.Template");
 
                 // The cast succeeds only when the template declares ReportTemplate as its base
                 // class.
-                var aClass = (ReportTemplate)Activator.CreateInstance(type);
-                aClass.Model = model;
+                var template = (ReportTemplate)Activator.CreateInstance(type);
+                template.Model = model;
                 // Blocks until the whole page has been appended to the report file.
-                aClass.ExecuteAsync().Wait();
+                template.ExecuteAsync().Wait();
             }
         }
     }

@@ -62,7 +62,7 @@ namespace AlroRex.Code.Report
                 },
                 MicrosoftWordVersion = ReadBundleVersion("/Applications/Microsoft Word.app"),
                 OutlookVersion = ReadBundleVersion("/Applications/Microsoft Outlook.app"),
-                I8nOptions = new Dictionary<string, string>
+                I18nOptions = new Dictionary<string, string>
                 {
                     { "Culture", CultureInfo.CurrentCulture.Name },
                     { "UICulture", CultureInfo.CurrentUICulture.Name },
@@ -72,7 +72,7 @@ namespace AlroRex.Code.Report
                 },
                 Processes = Process.GetProcesses().ToDictionary(p => p.Id.ToString(CultureInfo.InvariantCulture), p => p.ProcessName),
                 EnvironmentVariables = Environment.GetEnvironmentVariables().Cast<DictionaryEntry>().ToDictionary(e => (string)e.Key, e => (string)e.Value),
-                NetforkInterfaces = NetworkInterface.GetAllNetworkInterfaces(),
+                NetworkInterfaces = NetworkInterface.GetAllNetworkInterfaces(),
                 InstalledPrograms = GetInstalledPrograms(),
                 InfoUrlGalrolixServiceList = new List<InfoUrlGalrolixService>(),
                 AppSettings = ConfigurationManager.AppSettings,

@@ -37,7 +37,7 @@ namespace AlroRex.UI._uc
                 // The match is case-insensitive, so both "WebAPI - Unavailable" and "WebAPI
                 // Unavailable" turn the label red; a "DOWN" status with a known version stays
                 // gray.
-                if (this.LbEtServerVersion.Text.ToString().ToLower().Contains(_labelServerDown))
+                if (this.LbEtServerVersion.Text.ToLower().Contains(_labelServerDown))
                 {
                     this.SetViewUnavailableWebApi();
                 }
@@ -55,7 +55,7 @@ namespace AlroRex.UI._uc
             // Without internet access no web calls are made and the label reads unavailable.
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet) return "WebAPI - Unavailable";
 
-            string wapiversion;
+            string webApiVersion;
 
             string urlroot = ConfigurationManager.AppSettings["URLROOT"];
             string serviceapp = ConfigurationManager.AppSettings["WEBAPI_APPLICATIONNAME"];
@@ -68,9 +68,9 @@ namespace AlroRex.UI._uc
             string version = KCWebAPIManager.WEBAPIVERSION(urlcheck);
             string status = KCWebAPIManager.IsEnabledWebAPIService(urlcheck) ? "UP" : "DOWN";
 
-            wapiversion = "WebAPI " + (string.IsNullOrEmpty(version) ? "Unavailable" : " Version " + version + " (Status:" + status + ")");
+            webApiVersion = "WebAPI " + (string.IsNullOrEmpty(version) ? "Unavailable" : " Version " + version + " (Status:" + status + ")");
 
-            return wapiversion;
+            return webApiVersion;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace GalrolixExperienceIndex.Code
                 request.Proxy.Credentials = CredentialCache.DefaultCredentials;
                 // The proxy host is looked up only as a side check; the method is set before it,
                 // so an exception here leaves the request with the requested method.
-                string hostname = request.Proxy.GetProxy(new Uri(url)).DnsSafeHost.ToString();
+                string hostname = request.Proxy.GetProxy(new Uri(url)).DnsSafeHost;
             }
             catch (Exception ex)
             {

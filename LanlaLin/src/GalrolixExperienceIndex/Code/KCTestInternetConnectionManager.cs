@@ -21,7 +21,7 @@ namespace GalrolixExperienceIndex.Code
 
             try
             {
-                logger.Debug("Contacting: " + url.ToString());
+                logger.Debug("Contacting: " + url);
                 WebRequest request = ClientMachineInfoSupport.CreateWebRequest(url, "HEAD");
 
                 using (HttpWebResponse httpWebResponse = request.GetResponse() as HttpWebResponse)
@@ -57,7 +57,7 @@ namespace GalrolixExperienceIndex.Code
                 string[] urlList = testInternetConnectionURL.Split(';');
                 // Any stops at the first URL that returns 200 OK, so the remaining URLs are never
                 // contacted. A single URL with no ';' gives a one-item list.
-                isConnected = urlList.Select(_getHeaders).Any(hsC => hsC == HttpStatusCode.OK);
+                isConnected = urlList.Select(_getHeaders).Any(statusCode => statusCode == HttpStatusCode.OK);
             }
             catch (Exception ex)
             {

@@ -181,7 +181,7 @@ namespace LanlaLin.Code
                         DateTime firstdateTimeAttempt = DateTime.ParseExact(tmpXmlNode.Attributes["DATETIMEFIRSTINCORRECTATTEMPTS"].Value, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
                         TimeSpan ts = DateTime.Now.Subtract(firstdateTimeAttempt);
                         decimal numTriesIncorrect = Convert.ToDecimal(tmpXmlNode.Attributes["NUMBERINCORRECTATTEMPTS"].Value);
-                        double numberMinutes = Convert.ToDouble(ts.TotalMinutes);
+                        double numberMinutes = ts.TotalMinutes;
 
                         if (numberMinutes <= rangeNumberMinutesAttempt)
                         {
@@ -423,21 +423,21 @@ namespace LanlaLin.Code
 
                             XmlNode userNode = doc.CreateElement("USER");
 
-                            XmlNode userName2 = doc.CreateElement("USERNAME");
-                            userName2.InnerText = userName.ToUpper();
+                            XmlNode userNameNode = doc.CreateElement("USERNAME");
+                            userNameNode.InnerText = userName.ToUpper();
 
-                            XmlNode officeName2 = doc.CreateElement("OFFICE");
-                            officeName2.InnerText = officeName.ToUpper();
+                            XmlNode officeNameNode = doc.CreateElement("OFFICE");
+                            officeNameNode.InnerText = officeName.ToUpper();
 
-                            XmlNode keyLapDay = doc.CreateElement("DAY");
-                            keyLapDay.InnerText = DateTime.Now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
+                            XmlNode dayNode = doc.CreateElement("DAY");
+                            dayNode.InnerText = DateTime.Now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 
                             XmlNode keiValue = doc.CreateElement("KEIVALUE");
                             keiValue.InnerText = Convert.ToString(result);
 
-                            userNode.AppendChild(userName2);
-                            userNode.AppendChild(officeName2);
-                            userNode.AppendChild(keyLapDay);
+                            userNode.AppendChild(userNameNode);
+                            userNode.AppendChild(officeNameNode);
+                            userNode.AppendChild(dayNode);
                             userNode.AppendChild(keiValue);
 
                             if (rootNode.FirstChild != null)
@@ -790,7 +790,7 @@ namespace LanlaLin.Code
                         DateTime firstdateTimeAttempt = DateTime.ParseExact(tmpXmlNode.Attributes["DATETIMEFIRSTINCORRECTATTEMPTS2"].Value, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
                         TimeSpan ts = DateTime.Now.Subtract(firstdateTimeAttempt);
                         decimal numTriesIncorrect = Convert.ToDecimal(tmpXmlNode.Attributes["NUMBERINCORRECTATTEMPTS2"].Value);
-                        double numberMinutes = Convert.ToDouble(ts.TotalMinutes);
+                        double numberMinutes = ts.TotalMinutes;
 
                         if (numberMinutes <= rangeMinutesAttempt2)
                         {

@@ -30,10 +30,10 @@ namespace LanlaLin.Code
                 string appSupportFolder = Path.Combine(specialFolder, "Application Support");
 
                 // Scans, saved forms and syncs:
-                AddAppDataDir(zipFile, appSupportFolder.ToString());
+                AddAppDataDir(zipFile, appSupportFolder);
                 // Both calls get the same root, so the listing describes exactly the folders that
                 // AddAppDataDir dropped.
-                AddAssistantDocumentSyncTempList(zipFile, appSupportFolder.ToString());
+                AddAssistantDocumentSyncTempList(zipFile, appSupportFolder);
 
                 // Galrolix Assistant logs:
                 AddLogs(zipFile, "/tmp/kleosassistant_logs", "GalrolixAssistantLogs");

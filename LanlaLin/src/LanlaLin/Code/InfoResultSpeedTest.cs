@@ -26,11 +26,9 @@ namespace LanlaLin.Code
         {
             get
             {
-                var result = false;
                 // Inclusive, so a rate equal to the minimum passes. Unset values are both 0, which
                 // reports true.
-                result = DownloadSpeed >= MIN_DOWNLOAD;
-                return result;
+                return DownloadSpeed >= MIN_DOWNLOAD;
             }
         }
 
@@ -38,10 +36,8 @@ namespace LanlaLin.Code
         {
             get
             {
-                var result = false;
                 // Same inclusive rule as download; a NaN rate always fails.
-                result = UploadSpeed >= MIN_UPLOAD;
-                return result;
+                return UploadSpeed >= MIN_UPLOAD;
             }
         }
     }

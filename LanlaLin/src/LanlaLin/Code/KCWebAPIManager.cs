@@ -151,13 +151,13 @@ namespace LanlaLin.Code
 
         //Speed Upload
         public static double GetUploadSpeedOfGalrolix(string urlGetKeyWebApi, string urlHostGalrolixServiceTestUpload, TimeSpan timeOutSpeedTestGalrolix,
-            int preKlesSpeedUploadSize, string machineName, string machineId)
+            int preGalrolixSpeedUploadSize, string machineName, string machineId)
         {
             //kilo
             double speedUnit = 0;
 
             // Random content is used so the test payload is not made of repeated bytes.
-            byte[] byteR = new byte[preKlesSpeedUploadSize];
+            byte[] byteR = new byte[preGalrolixSpeedUploadSize];
             Random randomR = new Random();
 
             randomR.NextBytes(byteR);
@@ -378,7 +378,7 @@ namespace LanlaLin.Code
                     // off.
                     kei_status = XDocument.Parse(xmlWebApiInfo).Descendants().First(a => a.Name.LocalName.Equals("KEI", StringComparison.OrdinalIgnoreCase)).Value;
                     // The check ignores case, so "enabled" and "Enabled" both turn the switch on.
-                    kei_switch_status = kei_status.ToUpper().Equals("ENABLED") ? true : false;
+                    kei_switch_status = kei_status.ToUpper().Equals("ENABLED");
                 }
             }
             catch (Exception ex)
@@ -403,7 +403,7 @@ namespace LanlaLin.Code
                 if (!string.IsNullOrEmpty(xmlWebApiInfo) && !xmlWebApiInfo.Equals("WEBAPI_ALREADYCHECKED"))
                 {
                     kleosspeedtest_status = XDocument.Parse(xmlWebApiInfo).Descendants().First(a => a.Name.LocalName.Equals("KLEOSSPEEDTEST", StringComparison.OrdinalIgnoreCase)).Value;
-                    kleosspeedtest_switch_status = kleosspeedtest_status.ToUpper().Equals("ENABLED") ? true : false;
+                    kleosspeedtest_switch_status = kleosspeedtest_status.ToUpper().Equals("ENABLED");
                 }
 
             }
@@ -478,7 +478,7 @@ namespace LanlaLin.Code
                 {
                     webapi_state_info = XDocument.Parse(xmlWebApiInfo).Descendants().First(a => a.Name.LocalName.Equals("ServiceState", StringComparison.OrdinalIgnoreCase)).Value;
                     // Only the text "UP", in any case, counts as up.
-                    webapi_state = webapi_state_info.ToUpper().Equals("UP") ? true : false;
+                    webapi_state = webapi_state_info.ToUpper().Equals("UP");
                 }
             }
             catch (Exception ex)
@@ -555,7 +555,7 @@ namespace LanlaLin.Code
                         return;
                     }
 
-                    _XMLInfoWebApi = Convert.ToString(response.Content.ReadAsStringAsync().Result);
+                    _XMLInfoWebApi = response.Content.ReadAsStringAsync().Result;
                 }
             }
             catch (Exception ex)

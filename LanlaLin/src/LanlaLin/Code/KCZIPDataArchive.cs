@@ -149,11 +149,11 @@ namespace LanlaLin.Code
                             }
                         }
 
-                        String appdataPathMicrosoftOffCUT = Path.Combine(config.AppDataPath, "Microsoft", "OffCAT");
-                        var directoryInfoIntptAppdataMicrosoftOffCat = new DirectoryInfo(appdataPathMicrosoftOffCUT);
+                        String appdataPathMicrosoftOffCat = Path.Combine(config.AppDataPath, "Microsoft", "OffCAT");
+                        var directoryInfoAppdataMicrosoftOffCat = new DirectoryInfo(appdataPathMicrosoftOffCat);
 
-                        if (Directory.Exists(appdataPathMicrosoftOffCUT) && directoryInfoIntptAppdataMicrosoftOffCat.GetFiles().Any())
-                            zip.AddDirectory(appdataPathMicrosoftOffCUT, "OffCAT");
+                        if (Directory.Exists(appdataPathMicrosoftOffCat) && directoryInfoAppdataMicrosoftOffCat.GetFiles().Any())
+                            zip.AddDirectory(appdataPathMicrosoftOffCat, "OffCAT");
 
                         var directoryInfoOffCatLog = new DirectoryInfo(config.OffCatLogDir);
 
@@ -235,17 +235,17 @@ namespace LanlaLin.Code
                                 FullName = fileInfo.FullName
                             };
 
-                            var regexResut = regexFilenameLog.Matches(fileInfo.Name);
-                            if (regexResut.Count > 0)
-                                fileLogkleos.ProductName = regexResut[0].Groups[1].Value;
+                            var regexResult = regexFilenameLog.Matches(fileInfo.Name);
+                            if (regexResult.Count > 0)
+                                fileLogkleos.ProductName = regexResult[0].Groups[1].Value;
 
                             fileLogGalrolixInfos.Add(fileLogkleos);
                         }
                     }
 
-                    var logFileGroub = fileLogGalrolixInfos.GroupBy(a => a.ProductName).Select(g => g.First().ProductName).ToArray();
+                    var productNames = fileLogGalrolixInfos.GroupBy(a => a.ProductName).Select(g => g.First().ProductName).ToArray();
 
-                    foreach (var productName in logFileGroub)
+                    foreach (var productName in productNames)
                     {
                         // Keeps the three most recent logs per product name.
                         var files = fileLogGalrolixInfos.Where(a => a.ProductName.Equals(productName)).OrderByDescending(b => b.DateModified).Take(3).ToList();

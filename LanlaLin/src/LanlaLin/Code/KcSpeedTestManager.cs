@@ -81,8 +81,8 @@ namespace LanlaLin.Code
 
                 Server bestServer = _checkandGetBestServer(servers.ToList(), speedtestConfigUrl, speedtestServerUrl);
 
-                double uPloadspeed = 0;
-                double downLoadspeed = 0;
+                double uploadSpeed = 0;
+                double downloadSpeed = 0;
 
                 if (bestServer != null)
                 {
@@ -90,36 +90,20 @@ namespace LanlaLin.Code
                     {
                         // The final argument sets how many times to retry. A failure is logged and
                         // leaves the speed at 0.
-                        downLoadspeed = client.TestDownloadSpeed(bestServer, settings.Download.ThreadsPerUrl, 2);
+                        downloadSpeed = client.TestDownloadSpeed(bestServer, settings.Download.ThreadsPerUrl, 2);
                     }
                     catch (Exception internalException)
                     {
                         logger.Error(internalException);
-                    }
-                   
-
-                    if (downLoadspeed > 1)
-                    {
-                    }
-                    else
-                    {
                     }
 
                     try
                     {
-                        uPloadspeed = client.TestUploadSpeed(bestServer, settings.Upload.ThreadsPerUrl, 2);
+                        uploadSpeed = client.TestUploadSpeed(bestServer, settings.Upload.ThreadsPerUrl, 2);
                     }
                     catch (Exception internalException)
                     {
                         logger.Error(internalException);
-                    }
-
-
-                    if (uPloadspeed > 1)
-                    {
-                    }
-                    else
-                    {
                     }
 
                     string latency = bestServer.Latency.ToString() + " ms";
@@ -127,15 +111,15 @@ namespace LanlaLin.Code
                     infoResultSpeedTestInternet.DefaultCountry = defaultCountry;
                     infoResultSpeedTestInternet.IP = settings.Client.Ip;
                     infoResultSpeedTestInternet.ISP = settings.Client.Isp;
-                    infoResultSpeedTestInternet.IspRating = Convert.ToString(settings.Client.IspRating, CultureInfo.InvariantCulture); ;
+                    infoResultSpeedTestInternet.IspRating = Convert.ToString(settings.Client.IspRating, CultureInfo.InvariantCulture);
                     infoResultSpeedTestInternet.Latency = latency;
                     infoResultSpeedTestInternet.Server = bestServer.Name;
                     infoResultSpeedTestInternet.Sponsor = bestServer.Sponsor;
                     infoResultSpeedTestInternet.Country = bestServer.Country;
                     // Raw speeds are divided by 1024 and rounded to 2 decimals; for example, 20480
                     // becomes 20.
-                    infoResultSpeedTestInternet.UploadSpeed = Math.Round(uPloadspeed / 1024, 2);
-                    infoResultSpeedTestInternet.DownloadSpeed = Math.Round(downLoadspeed / 1024, 2);
+                    infoResultSpeedTestInternet.UploadSpeed = Math.Round(uploadSpeed / 1024, 2);
+                    infoResultSpeedTestInternet.DownloadSpeed = Math.Round(downloadSpeed / 1024, 2);
                     // Timestamp the cache uses to decide how old a result is; it uses local time.
                     infoResultSpeedTestInternet.TestDateTime = DateTime.Now;
 

@@ -69,9 +69,7 @@ namespace AlroRex.Code.GalrolixRequisite.macOS {
         /// Sets the value message.
         /// </summary>
         public override void SetValueMessage() {
-            List<string> resultMessage;
-            resultMessage = new List<string> { $"{this.displayWidth}x{this.displayHeight}" };
-            this.ValueMessage = resultMessage;
+            this.ValueMessage = new List<string> { $"{this.displayWidth}x{this.displayHeight}" };
         }
     }
 }
