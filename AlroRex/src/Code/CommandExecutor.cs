@@ -26,9 +26,9 @@ namespace AlroRex.Code
             {
                 cmd.Start();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                logger.Error(e1);
+                logger.Error(ex);
                 return res;
             }
             // Stdout must be read to the end before WaitForExit, or a child that fills the pipe

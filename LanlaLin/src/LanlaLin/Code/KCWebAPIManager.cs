@@ -90,7 +90,7 @@ namespace LanlaLin.Code
         {
             //kilo
             double speedUnit = 0;
-            Byte[] bytea = null;
+            Byte[] downloadedBytes = null;
 
             Stopwatch sw = new Stopwatch();
             sw.Reset();
@@ -126,7 +126,7 @@ namespace LanlaLin.Code
 
                 // The body is decoded and re-encoded as ASCII, so the byte count here is the
                 // length of the returned text, not the raw bytes on the wire.
-                bytea = Encoding.ASCII.GetBytes(response.Content.ReadAsStringAsync().Result);
+                downloadedBytes = Encoding.ASCII.GetBytes(response.Content.ReadAsStringAsync().Result);
 
                 sw.Stop();
 
@@ -143,7 +143,7 @@ namespace LanlaLin.Code
             // Integer division happens before the double division, so part of a kilobit is
             // dropped. Example: 1,048,576 bytes in 2 s gives 8,388,608 bits, 8192 kbit, 4096
             // kbit/s, and 4.0 after dividing by 1024.
-            speedUnit = (bytea.Length * 8) / 1024 / elapsedSeconds;
+            speedUnit = (downloadedBytes.Length * 8) / 1024 / elapsedSeconds;
             double speedUnitMB = Math.Round(speedUnit / 1024, 2);
 
             return speedUnitMB;
@@ -157,10 +157,10 @@ namespace LanlaLin.Code
             double speedUnit = 0;
 
             // Random content is used so the test payload is not made of repeated bytes.
-            byte[] byteR = new byte[preGalrolixSpeedUploadSize];
-            Random randomR = new Random();
+            byte[] uploadBytes = new byte[preGalrolixSpeedUploadSize];
+            Random random = new Random();
 
-            randomR.NextBytes(byteR);
+            random.NextBytes(uploadBytes);
 
 
             Stopwatch sw = new Stopwatch();
@@ -178,7 +178,7 @@ namespace LanlaLin.Code
 
                 MultipartFormDataContent multipartContent = new MultipartFormDataContent();
 
-                ByteArrayContent byteArrayContent = new ByteArrayContent(byteR);
+                ByteArrayContent byteArrayContent = new ByteArrayContent(uploadBytes);
                 byteArrayContent.Headers.ContentType = new MediaTypeWithQualityHeaderValue("application/octet-stream");
                 multipartContent.Add(byteArrayContent, "byteArray");
 
@@ -215,7 +215,7 @@ namespace LanlaLin.Code
 
             // Same unit chain as the download test: bytes to bits, then kilobits per second, then
             // divided by 1024 and rounded to 2 places.
-            speedUnit = (byteR.Length * 8) / 1024 / elapsedSeconds;
+            speedUnit = (uploadBytes.Length * 8) / 1024 / elapsedSeconds;
             double speedUnitMB = Math.Round(speedUnit / 1024, 2);
 
             return speedUnitMB;
